@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Reflection;
+using StarterAssets;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 // The engine is static state: one test at a time, each on a freshly started engine.
@@ -24,6 +26,27 @@ public abstract class EngineTest
         box.size = size;
         box.isTrigger = isTrigger;
         return box;
+    }
+
+    // The player with the parts the enemies read.
+    protected static GameObject MakePlayer(Vector3 position = default)
+    {
+        var player = Make("Player", position, "Player");
+        player.AddComponent<Animator>();
+        player.AddComponent<ThirdPersonController>();
+        player.AddComponent<PlayerHealth>();
+        return player;
+    }
+
+    // An enemy as the spawner's prefab holds it.
+    protected static Enemy MakeEnemy(string name, Vector3 position)
+    {
+        var enemy = Make(name, position, "Enemy");
+        Box(enemy, Vector3.one);
+        enemy.AddComponent<Animator>();
+        enemy.AddComponent<NavMeshAgent>();
+        enemy.AddComponent<EnemyAI>();
+        return enemy.AddComponent<Enemy>();
     }
 
     protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, $"expected {expected}, got {actual}");
