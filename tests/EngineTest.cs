@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using StarterAssets;
 using UnityEngine;
@@ -48,6 +49,8 @@ public abstract class EngineTest
         enemy.AddComponent<EnemyAI>();
         return enemy.AddComponent<Enemy>();
     }
+
+    protected static GameObject[] Named(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray();
 
     protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, $"expected {expected}, got {actual}");
 

@@ -1,4 +1,3 @@
-using System.Linq;
 using StarterAssets;
 using UnityEngine;
 using Xunit;
@@ -20,8 +19,6 @@ public class PhysicsJobsTests : EngineTest
         Box(zone, new Vector3(4, 4, 4), true);
         return zone.AddComponent<T>();
     }
-
-    static GameObject[] Named(string name) => Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray();
 
     static EnemySpawner Spawner()
     {
