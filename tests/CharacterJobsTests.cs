@@ -9,8 +9,6 @@ using Xunit;
 
 public class CharacterJobsTests : EngineTest
 {
-    static int Count(string log, string line) => log.Split(line).Length - 1;
-
     static float HealthHeard(GameObject player) => AkUnitySoundEngine.rtpcs[(player, "PlayerHealth")];
 
     [Fact]

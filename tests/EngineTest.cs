@@ -58,6 +58,9 @@ public abstract class EngineTest
     protected static void Inspector(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 
+    // How often the line stands in the log.
+    protected static int Count(string log, string line) => log.Split(line).Length - 1;
+
     // What the run wrote to the log.
     protected static string Log(Action run)
     {

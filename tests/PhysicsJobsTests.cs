@@ -308,7 +308,7 @@ public class PhysicsJobsTests : EngineTest
 
         var log = Log(() => Engine.Run(2.5f));
 
-        Assert.Equal(2, log.Split("Player hit by car!").Length - 1);
+        Assert.Equal(2, Count(log, "Player hit by car!"));
         Assert.Contains("CurrentHealth:40", log);
         Assert.True(animator.GetBool("Hit"));
         Assert.False(animator.GetBool("isSmacked"));
@@ -325,7 +325,7 @@ public class PhysicsJobsTests : EngineTest
 
         var log = Log(() => Engine.Run(2.1f));
 
-        Assert.Equal(2, log.Split("Hit: Ahead at (0.00, 0.50, 2.00)").Length - 1);
+        Assert.Equal(2, Count(log, "Hit: Ahead at (0.00, 0.50, 2.00)"));
         Assert.DoesNotContain("Behind", log);
         player.SendMessage("OnDrawGizmosSelected");
         Assert.Equal((Color.red, new Vector3(0, 1, 1), 2f), Assert.Single(Gizmos.wireSpheres));
