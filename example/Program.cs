@@ -52,11 +52,11 @@ static class Program
         return made;
     }
 
-    static T Box<T>(GameObject owner, Vector3 size, bool isTrigger = false) where T : Collider, new()
+    static BoxCollider Box(GameObject owner, Vector3 size, bool isTrigger = false)
     {
-        var box = owner.AddComponent<T>();
+        var box = owner.AddComponent<BoxCollider>();
+        box.size = size;
         box.isTrigger = isTrigger;
-        if (box is BoxCollider boxCollider) boxCollider.size = size;
         return box;
     }
 
@@ -69,7 +69,7 @@ static class Program
 
     static void BuildGame()
     {
-        Box<BoxCollider>(Make("Ground", new Vector3(0, -0.5f, 25), "Concrete"), new Vector3(20, 1, 60));
+        Box(Make("Ground", new Vector3(0, -0.5f, 25), "Concrete"), new Vector3(20, 1, 60));
         var controller = new RuntimeAnimatorController { name = "EnemyController" };
 
         var player = Make("Player", new Vector3(0, 1, 0), "Player");
@@ -98,17 +98,17 @@ static class Program
         enemy.AddComponent<NavMeshAgent>();
         enemy.AddComponent<Animator>().runtimeAnimatorController = controller;
         enemy.AddComponent<Rigidbody>().isKinematic = true;
-        Box<BoxCollider>(enemy, new Vector3(1, 2, 1));
+        Box(enemy, new Vector3(1, 2, 1));
         var spawner = Make("Enemy Spawner", new Vector3(0, 1, 30)).AddComponent<EnemySpawner>();
         spawner.enemyPrefab = Engine.Prefab(enemy);
         spawner.maxEnemies = 3;
 
         var zone = Make("Spawn Zone", new Vector3(0, 1, 10));
-        Box<BoxCollider>(zone, new Vector3(6, 2, 2), true);
+        Box(zone, new Vector3(6, 2, 2), true);
         zone.AddComponent<SpawnZone>().spawnPoint = Make("Spawn Point", new Vector3(0, 1, 15)).transform;
 
         var car = Make("Car", new Vector3(5, 1, 5), "PolyStang");
-        Box<BoxCollider>(car, new Vector3(2, 1.5f, 4));
+        Box(car, new Vector3(2, 1.5f, 4));
         car.AddComponent<Rigidbody>().isKinematic = true;
         car.AddComponent<AudioSource>();
         car.AddComponent<CarSounds>();
@@ -121,7 +121,7 @@ static class Program
         seat.carCamera = Make("Car Camera", Vector3.zero).AddComponent<CinemachineVirtualCamera>();
 
         var end = Make("Game End", new Vector3(0, 1, 40));
-        Box<BoxCollider>(end, new Vector3(6, 2, 2), true);
+        Box(end, new Vector3(6, 2, 2), true);
         var trigger = end.AddComponent<GameEndTrigger>();
         trigger.winnerText = Make("Winner Text", Vector3.zero);
         trigger.endSound = new AudioClip { name = "EndSound" };
