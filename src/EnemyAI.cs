@@ -114,6 +114,6 @@ public class EnemyAI : MonoBehaviour
     {
         yield return new WaitForSeconds(hitPauseTime);
         isSmacked = false;
-        _agent.isStopped = false; // Takibe devam
+        if (enabled) _agent.isStopped = false; // Takibe devam
     }
 }
