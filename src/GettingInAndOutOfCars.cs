@@ -70,6 +70,8 @@ public class GettingInAndOutOfCars : MonoBehaviour
                 {
                     carSounds.PlayCrankDownSound(); // Play crank down sound
                 }
+                StopAllCoroutines(); // Cancel a car mode switch still under way
+                CancelInvoke("StartEngineSmoke");
                 StartCoroutine(SwitchToPlayerModeWithDelay()); // Switch to Player Mode after delay
                 EnableAllEnemyAI();
             }

@@ -111,12 +111,15 @@ namespace UnityEngine
         [NonSerialized] internal bool started;
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((Time.time + time, this, methodName));
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Engine.Resume(this, routine);
             return new Coroutine();
         }
+
+        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
     }
 
     public sealed class Coroutine { }
