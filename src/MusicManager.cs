@@ -9,13 +9,13 @@ public class MusicManager : MonoBehaviour
     private void Start()
     {
         // Set the music volume
-        AkUnitySoundEngine.SetRTPCValue("MusicVolume", musicVolume, gameObject);
+        AkUnitySoundEngine.SetRTPCValue("MusicVolume", musicVolume);
 
         // Start playing music
         if (playMusicEvent != null)
         {
-            // Posted after the volume RTPC, so playback starts at that level; this RTPC applies to
-            // this object only.
+            // Posted after the volume RTPC, so playback starts at that level; this RTPC is global,
+            // so the volume slider and the music toggle reach it.
             playMusicEvent.Post(gameObject);
             Debug.Log("Music started playing.");
         }

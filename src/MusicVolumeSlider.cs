@@ -13,7 +13,7 @@ public class MusicVolumeSlider : MonoBehaviour
         // Get the current value from the slider
         musicVolume = musicSlider.value;
 
-        // Scoped to this slider's object, so only sounds posted on this object follow it.
-        AkUnitySoundEngine.SetRTPCValue(RTPC_NAME, musicVolume, this.gameObject);
+        // Set globally, so the music playing on the music manager's object follows it.
+        AkUnitySoundEngine.SetRTPCValue(RTPC_NAME, musicVolume);
     }
 }

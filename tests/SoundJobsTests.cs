@@ -73,20 +73,26 @@ public class SoundJobsTests : EngineTest
 
         Assert.Contains("Music started playing.", Log(() => Engine.Step(0.02f)));
 
-        Assert.Equal(19f, AkUnitySoundEngine.rtpcs[(manager.gameObject, "MusicVolume")]);
+        Assert.Equal(19f, MusicVolumeOn(manager.gameObject));
         Assert.Equal((manager.gameObject, "Play_Music"), Assert.Single(AkUnitySoundEngine.playing.Values));
     }
 
+    // As in Wwise, a value set on the object comes before the global one.
+    static float MusicVolumeOn(GameObject gameObject) =>
+        AkUnitySoundEngine.rtpcs.TryGetValue((gameObject, "MusicVolume"), out var own) ? own : AkUnitySoundEngine.globalRTPCs["MusicVolume"];
+
     [Fact]
-    public void MusicVolumeSlider_FollowsTheSlider()
+    public void MusicVolumeSlider_TheMusicFollowsTheSlider()
     {
+        var music = Make("Music").AddComponent<MusicManager>();
+        Engine.Step(0.02f);
         var volume = Make("Volume").AddComponent<MusicVolumeSlider>();
         volume.musicSlider = volume.gameObject.AddComponent<Slider>();
         volume.musicSlider.value = 7f;
 
         volume.SetMusicVolume();
 
-        Assert.Equal(7f, AkUnitySoundEngine.rtpcs[(volume.gameObject, "MusicVolume")]);
+        Assert.Equal(7f, MusicVolumeOn(music.gameObject));
     }
 
     [Fact]
