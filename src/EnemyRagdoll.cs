@@ -41,7 +41,7 @@ public class EnemyRagdoll : MonoBehaviour
         SetRagdollState(true);
         gameObject.layer = LayerMask.NameToLayer("DeadEnemy");
 
-        foreach(Transform child in transform)
+        foreach(Transform child in GetComponentsInChildren<Transform>())
         {
             child.gameObject.layer = LayerMask.NameToLayer("DeadEnemy");
         }

@@ -237,7 +237,8 @@ public class PhysicsJobsTests : EngineTest
         ragdoll.bloodEffect = Engine.Prefab(Make("Blood"));
         ragdoll.enemyDeathSound = new AK.Wwise.Event { Name = "Play_EnemyDeath" };
         Make("Limb").transform.SetParent(enemy.transform);
-        enemy.transform.GetChild(0).gameObject.AddComponent<Rigidbody>();
+        Make("Hand").transform.SetParent(enemy.transform.GetChild(0));
+        enemy.transform.GetChild(0).GetChild(0).gameObject.AddComponent<Rigidbody>();
         return ragdoll;
     }
 
@@ -253,8 +254,7 @@ public class PhysicsJobsTests : EngineTest
         var deadEnemy = LayerMask.NameToLayer("DeadEnemy");
         Assert.True(ragdoll.isDead);
         Assert.False(ragdoll.GetComponent<Animator>().enabled);
-        Assert.Equal(deadEnemy, ragdoll.gameObject.layer);
-        Assert.Equal(deadEnemy, ragdoll.transform.GetChild(0).gameObject.layer);
+        Assert.All(ragdoll.GetComponentsInChildren<Transform>(), bone => Assert.Equal(deadEnemy, bone.gameObject.layer));
         Assert.All(ragdoll.GetComponentsInChildren<Rigidbody>(), body => Assert.True(body.linearVelocity.y > 0f && !body.isKinematic));
         Assert.Equal(LayerMask.NameToLayer("BloodEffect"), Assert.Single(Named("Blood(Clone)")).layer);
         Assert.Equal("Play_EnemyDeath", Assert.Single(AkUnitySoundEngine.playing.Values).eventName);
