@@ -16,6 +16,6 @@ public class BlinkingLight : MonoBehaviour
     private void Update()
     {
         // Neon lamba titreme efekti
-        lightComponent.intensity = Mathf.Lerp(minIntensity, maxIntensity, Mathf.Sin(Time.time * flickerSpeed));
+        lightComponent.intensity = Mathf.Lerp(minIntensity, maxIntensity, (Mathf.Sin(Time.time * flickerSpeed) + 1f) / 2f);
     }
 }

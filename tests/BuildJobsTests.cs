@@ -29,7 +29,7 @@ public class BuildJobsTests : EngineTest
         for (var frame = 0; frame < 20; frame++)
         {
             Engine.Step(0.05f);
-            Assert.Equal(Mathf.Lerp(0.2f, 1f, Mathf.Sin(Time.time * 3f)), light.intensity, 4);
+            Assert.Equal(Mathf.Lerp(0.2f, 1f, (Mathf.Sin(Time.time * 3f) + 1f) / 2f), light.intensity, 4);
         }
     }
 
