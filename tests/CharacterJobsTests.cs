@@ -55,6 +55,18 @@ public class CharacterJobsTests : EngineTest
     }
 
     [Fact]
+    public void EnemyAI_KilledWhilePausedByAHit_StaysWhereItDied()
+    {
+        MakePlayer();
+        var enemy = MakeEnemy("Enemy", new Vector3(0, 0, 4));
+        Engine.Run(0.2f);
+        enemy.TakeDamage(50, default);
+        var died = enemy.transform.position;
+        Engine.Run(2f);
+        Assert.Equal(died, enemy.transform.position);
+    }
+
+    [Fact]
     public void EnemyChaseA_HeadsForThePlayer_ChasingOnlyBeyondTheStoppingDistance()
     {
         var player = Make("Player");
@@ -205,5 +217,11 @@ public class CharacterJobsTests : EngineTest
         Assert.Equal(LayerMask.NameToLayer("Player"), player.layer);
         Assert.True(body.activeSelf && player.GetComponent<ThirdPersonController>().enabled && seat.thirdPersonCamera.gameObject.activeSelf);
         Assert.False(seat.carCamera.gameObject.activeSelf || seat.CarControllerG.enabled || seat.EngineSmoke.activeSelf || engine.enabled);
+
+        input.changeView = true;
+        Engine.Run(1f);
+        input.changeView = true;
+        Engine.Run(3f);
+        Assert.False(seat.CarControllerG.enabled || seat.EngineSmoke.activeSelf);
     }
 }
