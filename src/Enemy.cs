@@ -72,12 +72,12 @@ public class Enemy : MonoBehaviour
         }
         if (bloodEffect)
         {
-            Vector3 spawnPndPosition = lastHitPoint + new Vector3(0, 0.6f, 0);
+            Vector3 spawnPosition = lastHitPoint + new Vector3(0, 0.6f, 0);
 
-            GameObject bloodEffectPnD = Instantiate(bloodEffect, spawnPndPosition, Quaternion.identity);
-            bloodEffectPnD.layer = LayerMask.NameToLayer("BloodEffect");
+            GameObject bloodEffectInstance = Instantiate(bloodEffect, spawnPosition, Quaternion.identity);
+            bloodEffectInstance.layer = LayerMask.NameToLayer("BloodEffect");
 
-            Destroy(bloodEffectPnD, 0.2f);
+            Destroy(bloodEffectInstance, 0.2f);
         }
     }
 }

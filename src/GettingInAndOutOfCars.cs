@@ -39,7 +39,7 @@ public class GettingInAndOutOfCars : MonoBehaviour
             Debug.LogError("thirdPersonController reference is missing! Assign it in the inspector.");
         }
         // Initialize in Player Mode
-        SetPlayerModeA();
+        InitializePlayerMode();
         car.GetComponent<AudioSource>().enabled = false;
 
         if (car != null)
@@ -92,7 +92,7 @@ public class GettingInAndOutOfCars : MonoBehaviour
     }
 
 
-    private void SetPlayerModeA()
+    private void InitializePlayerMode()
     {
         isInCar = false;
         thirdPersonController.SetActive(true);

@@ -16,10 +16,10 @@ public class PlayRandomSound : MonoBehaviour
     private void StartAudio()
     {
         // Chains itself: a random clip starts every clipDelay seconds, whatever the clip length.
-        Invoke(nameof(RandomSoundness), clipDelay);
+        Invoke(nameof(PlayRandomClip), clipDelay);
     }
 
-    private void RandomSoundness()
+    private void PlayRandomClip()
     {
         // Integer Range excludes its max, so any array index can be picked.
         randomSound.clip = audioSources[Random.Range(0, audioSources.Length)];
