@@ -3,9 +3,6 @@ using UnityEngine.UI;
 
 public class MusicController : MonoBehaviour
 {
-    /// <summary>
-    /// Set globally, with no game object, so every emitter follows it.
-    /// </summary>
     private bool isMusicOn = true;
 
     /// <summary>
@@ -16,6 +13,7 @@ public class MusicController : MonoBehaviour
         isMusicOn = !isMusicOn;
         float musicVolume = isMusicOn ? 10f : 0f; // Change 10f to the desired maximum music volume if needed.
 
+        // Set globally, with no game object, so every emitter follows it.
         AkUnitySoundEngine.SetRTPCValue("MusicVolume", musicVolume);
     }
 }
