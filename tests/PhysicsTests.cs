@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Each script is started by objects that move into each other through frames.
-public class PhysicsJobsTests : EngineTest
+public class PhysicsTests : EngineTest
 {
     // Gives the object a unit box carried by a body at the given velocity.
     static GameObject Moving(GameObject mover, Vector3 velocity)

@@ -3,7 +3,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Layouts;
 using Xunit;
 
-public class InputJobsTests : EngineTest
+public class InputTests : EngineTest
 {
     [Fact]
     public void LogitechDualActionHID_RegisteredAtStart_MakesTheDualActionAGamepad_AndNothingElse()

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Animation events are fired with SendMessage, as the engine fires them.
-public class SoundJobsTests : EngineTest
+public class SoundTests : EngineTest
 {
     static string[] Heard() => AkUnitySoundEngine.playing.OrderBy(p => p.Key).Select(p => p.Value.eventName).ToArray();
 

@@ -7,7 +7,7 @@ using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class CharacterJobsTests : EngineTest
+public class CharacterTests : EngineTest
 {
     static float HealthHeard(GameObject player) => AkUnitySoundEngine.rtpcs[(player, "PlayerHealth")];
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-public class BuildJobsTests : EngineTest
+public class BasicScriptTests : EngineTest
 {
     [Fact]
     public void AssignTagToChildren_TagsEveryChild()
